@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace Game.Manager
+{
+    public class GameManager : MonoBehaviour
+    {
+        private void Start()
+        {
+            
+        }
+
+        private void Update()
+        {
+            
+        }
+    }
+}
