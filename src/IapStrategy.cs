@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
-using Logger;
 using RedefineDef;
-using SimpleLocal;
 using UnityEngine;
 
 /// <summary>

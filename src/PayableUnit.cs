@@ -1,5 +1,4 @@
 using RedefineDef;
-using SimpleLocal;
 using UnityEngine;
 
 /// <summary>

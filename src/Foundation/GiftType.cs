@@ -1,0 +1,8 @@
+namespace Foundation
+{
+    public enum GiftType
+    {
+        Coin,
+        SpinReward
+    }
+}

@@ -1,0 +1,13 @@
+namespace Game.Event
+{
+    public enum GameEvent
+    {
+        OnNumBtnClick,
+        OnBlockBtnClick,
+        OnGamePause,
+        OnDataComplete,
+        OnClearAllBtnClick,
+        OnNumAddCompleted,
+        OnNumReplaceCompleted
+    }
+}

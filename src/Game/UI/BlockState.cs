@@ -1,0 +1,11 @@
+namespace Game.UI
+{
+    public enum BlockState
+    {
+        Normal,
+        SelectedEmpty,
+        SelectedSelf,
+        SelectedSame,
+        Error
+    }
+}

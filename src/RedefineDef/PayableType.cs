@@ -1,0 +1,9 @@
+namespace RedefineDef
+{
+	public enum PayableType
+	{
+		Coin,
+		Bundle,
+		NoAds
+	}
+}
