@@ -114,8 +114,8 @@ namespace Game.Core
 		
 		private bool Match(int num)
 		{
-			int index = _targetBlock.Row + _targetBlock.Col * 9;
-			_library[index] = char.Parse(num.ToString());
+			int index = _targetBlock.Row * 9 + _targetBlock.Col;
+			_library[index] = num > 0 ? char.Parse(num.ToString()) : '0';
 			string str1 = new string(_library);
 			string str2 = new string(_answer);
 			bool result = str1.Equals(str2);

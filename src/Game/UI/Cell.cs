@@ -124,6 +124,7 @@ namespace Game.UI
             EventDispatcher.TriggerEvent(GameEvent.OnNumReplaceCompleted,MyNum,this);
             // 改变数值之前清除标记
             ClearMark();
+            _previousNum = MyNum;
             MyNum = num;
             _numText.text = num > 0 ? num.ToString() : "";
             EventDispatcher.TriggerEvent(GameEvent.OnNumAddCompleted,num,this);
@@ -233,8 +234,9 @@ namespace Game.UI
         /// </summary>
         public void BackOut()
         {
-            SetNumText(_previousNum);
-            EventDispatcher.TriggerEvent(GameEvent.OnNumBtnClick,_previousNum);
+            var previousNum = _previousNum;
+            SetNumText(previousNum);
+            EventDispatcher.TriggerEvent(GameEvent.OnNumBtnClick,previousNum);
         }
 
         /// <summary>
@@ -289,6 +291,7 @@ namespace Game.UI
                 return;
             }
             SetNumText(num);
+            EventDispatcher.TriggerEvent(GameEvent.OnNumBtnClick,num);
         }
 
         #endregion

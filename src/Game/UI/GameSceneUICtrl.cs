@@ -137,9 +137,14 @@ namespace Game.UI
                     isMark = false;
                     btn.SetNumText(num);
                     break;
-                case InputType.Mark:
+                case InputType.Mark when num > 0:
                     isMark = true;
                     btn.Mark(num);
+                    break;
+                case InputType.Mark:
+                    // 擦除不是标记，照常清除数字
+                    isMark = false;
+                    btn.SetNumText(num);
                     break;
                 default:
                     isMark = false;
@@ -276,6 +281,11 @@ namespace Game.UI
         private void BackOut()
         {
             Debug.Log("[Prop] back out");
+            if (_targetBtn == null)
+            {
+                return;
+            }
+            _targetBtn.BackOut();
         }
 
         private void Mark()
