@@ -28,6 +28,7 @@ public class GameMaster : MonoBehaviour
 	void Start () 
 	{
 	    Reg.PlatformAPI.Initialize();
+	    VideoController.Instance.Setup(Foundation.AndroidAdBridge.Instance);
 	    Reg.PlatformAPI.GetConfigString(false);
         
         // Every receiver under this object gets OnInit before any of them gets OnStart. Objects
@@ -82,7 +83,7 @@ public class GameMaster : MonoBehaviour
 
     string GetLaunchUrl()
     {
-        return null;
+        return Reg.PlatformAPI.GetLaunchUrlString();
     }
 
     /// <summary>
@@ -165,7 +166,7 @@ public class GameMaster : MonoBehaviour
 
     public bool TryVerifyGiftCode(string giftcode)
     {
-        return false;
+        return Reg.PlatformAPI.TryVerifyGiftCode(giftcode);
     }
 
     void OnGiftCodeVerificationCallback(string value)

@@ -46,4 +46,8 @@ public interface IPlatformAPI
 	void SyncTime();
 
 	void PrintLog(string msg);
+
+	string GetLaunchUrlString();
+
+	bool TryVerifyGiftCode(string giftCode);
 }

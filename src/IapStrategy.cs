@@ -142,6 +142,9 @@ public static class IapStrategy
 
     public static void AddVideoAdWactchCnt()
     {
+        VideoAdWatchCount = GetVideoAdWactchCnt() + 1;
+        KVStorage.SetInt(KEY_VIDEO_AD_WATCH_COUNT, VideoAdWatchCount);
+        KVStorage.Flush();
     }
 
     public static int GetVideoAdWactchCnt()

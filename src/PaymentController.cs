@@ -9,6 +9,17 @@ public class PaymentController : MonoSingleton<PaymentController>
 {
     PayableUnit? currentPayableUnit;
 
+    protected override void Awake()
+    {
+        base.Awake();
+        Reg.EventDispatcher.AddEventListener<AppEvent>(EventName.PAYMENT_RETRY, OnPaymentRetry);
+    }
+
+    private void OnDestroy()
+    {
+        Reg.EventDispatcher.RemoveEventListener<AppEvent>(EventName.PAYMENT_RETRY, OnPaymentRetry);
+    }
+
     public void GotoPayment(PayableUnit unit)
     {
         currentPayableUnit = unit;

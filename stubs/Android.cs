@@ -28,6 +28,9 @@ namespace UnityEngine
     {
         public static readonly List<string> Calls = new List<string>();
         public static readonly Dictionary<string, Func<object[], object>> Answers = new Dictionary<string, Func<object[], object>>();
+        static readonly HashSet<string> readyAds = new HashSet<string>();
+
+        static AndroidDevice() => Reset();
 
         public static void Answer(string methodName, object value) => Answers[methodName] = args => value;
 
@@ -49,10 +52,33 @@ namespace UnityEngine
             else Engine.Send(target, methodName, message);
         }
 
+        // Forgets the calls and answers, then the services answer as a device's would: billing says
+        // unpaid, a loaded ad slot is ready until it is shown, the clock sync sends this machine's time.
         public static void Reset()
         {
             Calls.Clear();
             Answers.Clear();
+            readyAds.Clear();
+            Answers["buyCredits"] = args => Send("PaymentController", "PaymentFailure", (string)args[0]);
+            Answers["syncTimestamp"] = args => Send("GameMaster", "OnTimestampSynced", DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
+            Answers["loadAd"] = args =>
+            {
+                readyAds.Add(args[0].ToString());
+                return Send("AndroidAdBridge", "OnAdLoaded", args[0].ToString());
+            };
+            Answers["isAdLoaded"] = Answers["isAdLoadedWhenShow"] = args => readyAds.Contains(args[0].ToString());
+            Answers["showAd"] = args =>
+            {
+                if (!readyAds.Remove(args[0].ToString())) return null;
+                Send("AndroidAdBridge", "OnAdRewarded", args[0].ToString());
+                return Send("AndroidAdBridge", "OnAdClosed", args[0].ToString());
+            };
+        }
+
+        static object Send(string objectName, string methodName, string message)
+        {
+            UnitySendMessage(objectName, methodName, message);
+            return null;
         }
     }
 }
