@@ -121,6 +121,9 @@ public class GameTests : TestBase
         NewGame();
         FillAllBut(1);
         var last = Blanks[0];
+        var given = System.Array.IndexOf(start.ToCharArray(), start.First(c => c != '0'));
+        Do(Tap(given), "num " + (start[given] % 9 + 1), "click BackOut", "click Hint");
+        Assert.Equal(start[given], Library[given]);
         Do("wait 5", Tap(last), "num " + (Answer[last] % 9 + 1));
         Assert.Null(Engine.Find("LevelFinishDialog(Clone)"));
         Do("num " + Answer[last]);

@@ -99,7 +99,7 @@ namespace Game.Core
 
 		private void OnNumBtnClick(int num)
 		{
-			if (_targetBlock == null) return;
+			if (_targetBlock == null || !_targetBlock.CanInput) return;
 			if (num == 0)
 			{
 				num = -1;
