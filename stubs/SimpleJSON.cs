@@ -32,9 +32,9 @@ namespace SimpleJSON
 
         public void Add(string aKey, JSONNode aItem) => ((JsonObject)node)[aKey] = aItem?.node?.DeepClone();
 
-        public string Value => node is JsonValue v && v.TryGetValue(out string s) ? s : node?.ToJsonString();
+        string Value => node is JsonValue v && v.TryGetValue(out string s) ? s : node?.ToJsonString();
 
-        public double AsDouble => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
+        double AsDouble => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
         public int AsInt => (int)AsDouble;
         public float AsFloat => (float)AsDouble;
         public JSONObject AsObject => node is JsonObject o ? new JSONObject(o) : null;
