@@ -192,8 +192,10 @@ public class GameTests : TestBase
     public void HintFillsTheAnswerAndCanFinishTheLevel()
     {
         NewGame();
-        FillAllBut(1);
-        Do(Tap(Blanks[0]), "click Hint");
+        FillAllBut(2);
+        Do(Tap(Blanks[1]), "click Hint");
+        Assert.Equal(Answer[Blanks[1]], Library[Blanks[1]]);
+        Do("click Mark", Tap(Blanks[0]), "click Hint");
         Assert.Equal(Answer[Blanks[0]].ToString(), Num(Blanks[0]));
         Assert.NotNull(Engine.Find("LevelFinishDialog(Clone)"));
     }
@@ -211,6 +213,9 @@ public class GameTests : TestBase
         Do(Tap(Blanks[1]), "num 4", "click BackOut");
         Assert.Equal("", Num(Blanks[1]));
         Assert.Equal('0', Library[Blanks[1]]);
+        Do("num 4", "num 6", "click Mark", "click BackOut");
+        Assert.Equal("4", Num(Blanks[1]));
+        Assert.Equal('4', Library[Blanks[1]]);
     }
 
     [Fact]

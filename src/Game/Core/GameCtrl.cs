@@ -112,6 +112,15 @@ namespace Game.Core
 			}
 		}
 		
+		/// <summary>
+		/// 提示、回退已把数字写入方格，不经输入模式，只做完成检查
+		/// </summary>
+		public void CheckCellNum(int num)
+		{
+			if (_targetBlock == null || !_targetBlock.CanInput) return;
+			CheckGameState(Match(num));
+		}
+
 		private bool Match(int num)
 		{
 			int index = _targetBlock.Row * 9 + _targetBlock.Col;

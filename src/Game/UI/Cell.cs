@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Game.Core;
 using Game.Event;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -236,7 +237,7 @@ namespace Game.UI
         {
             var previousNum = _previousNum;
             SetNumText(previousNum);
-            EventDispatcher.TriggerEvent(GameEvent.OnNumBtnClick,previousNum);
+            GameCtrl.Instance.CheckCellNum(previousNum);
         }
 
         /// <summary>
@@ -291,7 +292,7 @@ namespace Game.UI
                 return;
             }
             SetNumText(num);
-            EventDispatcher.TriggerEvent(GameEvent.OnNumBtnClick,num);
+            GameCtrl.Instance.CheckCellNum(num);
         }
 
         #endregion
