@@ -69,22 +69,26 @@ public class SimpleCache
 
     /// <summary>
     /// Base64 of the UTF-8 key, so the same key always maps to the same file. For example, "a"
-    /// gives "YQ==".
+    /// gives "YQ==". A '/' of the Base64 becomes '_', so the name stays one file in the folder.
     /// </summary>
     public static string GetCacheFileName(string key)
     {
-        return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(key));
+        return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(key)).Replace('/', '_');
     }
 
     /// <summary>
-    /// Empty data writes no file, but the expiry is still recorded. The whole expiry map is
-    /// rewritten on every save.
+    /// Empty data writes no file and deletes an older one, but the expiry is still recorded. The
+    /// whole expiry map is rewritten on every save.
     /// </summary>
     void Save(string key, string data)
     {
         if (!string.IsNullOrEmpty(data))
         {
             WriteString(GetCacheFile(key), data);
+        }
+        else if (File.Exists(GetCacheFile(key)))
+        {
+            File.Delete(GetCacheFile(key));
         }
 
         //save dics
@@ -193,10 +197,8 @@ public class SimpleCache
             directoryInfo.Create();
         }
 
-        // WriteLine appends a line terminator, so ReadCache returns the data followed by a
-        // newline.
         StreamWriter sw = new StreamWriter(path, false);
-        sw.WriteLine(data);
+        sw.Write(data);
         sw.Close();
     }
 

@@ -1,5 +1,8 @@
 using System.Linq;
+using System.Collections.Generic;
+using System.Reflection;
 using Game.Core;
+using Game.Event;
 using Game.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -168,7 +171,7 @@ public class GameTests : TestBase
         NewGame();
         var cell = Blanks[0];
         string Marks() => string.Join(" ", Enumerable.Range(0, 9).Select(i => At(cell).transform.Find("MarkGrid").GetChild(i))
-            .Where(slot => slot.childCount > 0 && slot.GetChild(slot.childCount - 1).GetComponent<Text>() != null).Select(slot => slot.gameObject.name));
+            .Where(slot => slot.childCount > 0).Select(slot => slot.gameObject.name));
         Do(Tap(cell), "num " + Answer[cell], "click Mark");
         Assert.Equal(0.5f, Engine.Find("Mark").GetComponent<Image>().color.a);
         Do("num 2", "num 7");
@@ -233,6 +236,8 @@ public class GameTests : TestBase
         KVStorage.SetInt("CurNormalLevelEasy", 3);
         Do("wait 70", "click PauseBtn", "click HomeBtn");
         Assert.Equal("MainScene", Engine.ActiveScene);
+        var events = (Dictionary<GameEvent, System.Delegate>)typeof(EventDispatcher).GetField("_events", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.DoesNotContain(events.Values.Where(d => d != null).SelectMany(d => d.GetInvocationList()), d => d.Target is GameSceneUICtrl);
         Assert.Equal((70f, 1, 0), (KVStorage.GetFloat("LastLevelTimer"), KVStorage.GetInt("CurNormalLevelEasy"), KVStorage.GetInt("LastExitLevelType", -1)));
         Assert.Equal("== MainScene ==\n[ContinueBtn] 简单 - 01:10\n", Host.Screen());
     }

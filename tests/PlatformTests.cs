@@ -230,7 +230,9 @@ public class SimpleCacheTests : TestBase
     public void SavedDataIsReadUntilClearedAndSurvivesARestart()
     {
         Restarted().SaveCache("page", "<html>");
-        Assert.Equal("<html>\n", Restarted().ReadCache("page"));
+        SimpleCache.Instance.SaveCache("https://example.com/config?v=1", "{}");
+        Assert.Equal("<html>", Restarted().ReadCache("page"));
+        Assert.Equal("{}", SimpleCache.Instance.ReadCache("https://example.com/config?v=1"));
         Assert.True(SimpleCache.Instance.ClearCache("page"));
         Assert.Null(SimpleCache.Instance.ReadCache("page"));
         Assert.True(SimpleCache.Instance.isCacheExpiredOrNotExit("never"));

@@ -59,10 +59,8 @@ namespace Game.UI
         {
             EventDispatcher.RemoveEventListener<Cell>(GameEvent.OnBlockBtnClick,Evt_BlockPointerDown);
             EventDispatcher.RemoveEventListener<char[]>(GameEvent.OnDataComplete,InitData);
-            if (_canInput)
-            {
-                EventDispatcher.RemoveEventListener(GameEvent.OnClearAllBtnClick,ErasureBlock);
-            }
+            // 方格之后可能变为预设，清除事件不论能否输入都移除
+            EventDispatcher.RemoveEventListener(GameEvent.OnClearAllBtnClick,ErasureBlock);
         }
         /// <summary>
         /// 初始化Cell数据
@@ -277,7 +275,7 @@ namespace Game.UI
             }
             foreach (var key in _markDic.Keys)
             {
-                Destroy(_markDic[key]);
+                Destroy(_markDic[key].gameObject);
             }
             _markDic.Clear();
         }

@@ -93,6 +93,8 @@ namespace Game.UI
             _hintBtn.onClick.RemoveListener(Hint);
             _pauseBtn.onClick.RemoveListener(OnPauseClick);
             EventDispatcher.RemoveEventListener<Cell>(GameEvent.OnBlockBtnClick,OnBlockBtnClick);
+            EventDispatcher.RemoveEventListener<int,Cell>(GameEvent.OnNumAddCompleted,RegCellOfNum);
+            EventDispatcher.RemoveEventListener<int,Cell>(GameEvent.OnNumReplaceCompleted,UnRegCellOfNum);
         }
         /// <summary>
         /// 创建方格
