@@ -5,14 +5,14 @@ public class ApplicationStart : MonoSingleton<ApplicationStart>
 	protected override void Awake()
 	{
 		base.Awake();
-		Reg.EventDispatcher.AddEventListener<AppEvent<PayableUnit, string>>("paymentSucceed", OnPaymentSucceed);
-		Reg.EventDispatcher.AddEventListener<AppEvent<PayableUnit, string>>("paymentFailed", OnPaymentFailed);
+		Reg.EventDispatcher.AddEventListener<AppEvent<PayableUnit, string>>(EventName.PAYMENT_SUCCEED, OnPaymentSucceed);
+		Reg.EventDispatcher.AddEventListener<AppEvent<PayableUnit, string>>(EventName.PAYMENT_FAILED, OnPaymentFailed);
 	}
 
 	private void OnDestroy()
 	{
-		Reg.EventDispatcher.RemoveEventListener<AppEvent<PayableUnit, string>>("paymentSucceed", OnPaymentSucceed);
-		Reg.EventDispatcher.RemoveEventListener<AppEvent<PayableUnit, string>>("paymentFailed", OnPaymentFailed);
+		Reg.EventDispatcher.RemoveEventListener<AppEvent<PayableUnit, string>>(EventName.PAYMENT_SUCCEED, OnPaymentSucceed);
+		Reg.EventDispatcher.RemoveEventListener<AppEvent<PayableUnit, string>>(EventName.PAYMENT_FAILED, OnPaymentFailed);
 	}
 
 	private void OnPaymentSucceed(AppEvent<PayableUnit, string> evt)

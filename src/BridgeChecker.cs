@@ -6,12 +6,12 @@ public class BridgeChecker : MonoSingleton<BridgeChecker>
 
 	private void OnStart()
 	{
-		if (!KVStorage.HasKey("launcher_keyword"))
+		if (!KVStorage.HasKey(LAUNCHER_KEYWORD))
 		{
 			string referKeyword = Reg.PlatformAPI.GetReferKeyword();
 			if (!string.IsNullOrEmpty(referKeyword))
 			{
-				KVStorage.SetString("launcher_keyword", referKeyword);
+				KVStorage.SetString(LAUNCHER_KEYWORD, referKeyword);
 				KVStorage.Flush();
 			}
 		}
@@ -19,19 +19,19 @@ public class BridgeChecker : MonoSingleton<BridgeChecker>
 
 	public string GetKeyWord()
 	{
-		if (!KVStorage.HasKey("launcher_keyword"))
+		if (!KVStorage.HasKey(LAUNCHER_KEYWORD))
 		{
 			string referKeyword = Reg.PlatformAPI.GetReferKeyword();
 			if (!string.IsNullOrEmpty(referKeyword))
 			{
-				KVStorage.SetString("launcher_keyword", referKeyword);
+				KVStorage.SetString(LAUNCHER_KEYWORD, referKeyword);
 				KVStorage.Flush();
 				return referKeyword;
 			}
 		}
 		else
 		{
-			return KVStorage.GetString("launcher_keyword");
+			return KVStorage.GetString(LAUNCHER_KEYWORD);
 		}
 		return string.Empty;
 	}
@@ -43,7 +43,7 @@ public class BridgeChecker : MonoSingleton<BridgeChecker>
 
 	public void OnReferKeyword(string keyword)
 	{
-		KVStorage.SetString("launcher_keyword", keyword);
+		KVStorage.SetString(LAUNCHER_KEYWORD, keyword);
 		KVStorage.Flush();
 	}
 

@@ -43,7 +43,7 @@ public class GameMaster : MonoBehaviour
     {
         // Waiting one frame lets other objects run their Start before startupReady is dispatched.
         yield return null;
-        Reg.EventDispatcher.DispatchEvent("startupReady");
+        Reg.EventDispatcher.DispatchEvent(EventName.START_UP_READY);
     }
 
 	// Update is called once per frame

@@ -51,7 +51,7 @@ public class PaymentController : MonoSingleton<PaymentController>
             {
                 var unit = currentPayableUnit.Value;
                 currentPayableUnit = null;
-                Reg.EventDispatcher.DispatchEventWith("paymentSucceed", unit, msg);
+                Reg.EventDispatcher.DispatchEventWith(EventName.PAYMENT_SUCCEED, unit, msg);
                 TestHelper.RecordPurchasedAction(unit.Sku);
                 IapStrategy.SetPurchased();
 
@@ -74,7 +74,7 @@ public class PaymentController : MonoSingleton<PaymentController>
             {
                 var unit = currentPayableUnit.Value;
                 currentPayableUnit = null;
-                Reg.EventDispatcher.DispatchEventWith("paymentFailed", unit, msg);
+                Reg.EventDispatcher.DispatchEventWith(EventName.PAYMENT_FAILED, unit, msg);
 
                 FirebaseAnalyticsUtil.SendEvent("purchase_cancel",
                     new SimpleJSON.JSONObject
