@@ -111,14 +111,14 @@ public class AndroidAPI : IPlatformAPI
 	{
 		if (activityClass != null)
 		{
-			return activityClass.CallStatic<string>("getSkuPrice", new object[1] { sku });
+			return activityClass.CallStatic<string>("getSkuPrice", sku);
 		}
 		return null;
 	}
 
 	public void MakePurchase(string sku)
 	{
-		if (!(activityClass == null))
+		if (activityClass != null)
 		{
 			activityClass.CallStatic("buyCredits", sku, ConfigController.GetVerifyIapEnabled().ToString());
 		}
@@ -137,14 +137,14 @@ public class AndroidAPI : IPlatformAPI
 	{
 		if (activityClass != null)
 		{
-			return activityClass.CallStatic<string>("getViewConfig", new object[1] { viewId });
+			return activityClass.CallStatic<string>("getViewConfig", viewId);
 		}
 		return null;
 	}
 
 	public void ShareGame()
 	{
-		if (!(activityClass == null))
+		if (activityClass != null)
 		{
 			activityClass.CallStatic("shareApp");
 		}
@@ -152,7 +152,7 @@ public class AndroidAPI : IPlatformAPI
 
 	public void ContactUs()
 	{
-		if (!(activityClass == null))
+		if (activityClass != null)
 		{
 			activityClass.CallStatic("sendFeedback");
 		}
@@ -255,7 +255,7 @@ public class AndroidAPI : IPlatformAPI
 
 	public void RecordFbAppEvent(string name)
 	{
-		if (!(activityClass == null))
+		if (activityClass != null)
 		{
 			activityClass.CallStatic("logEvent", name);
 		}
@@ -263,7 +263,7 @@ public class AndroidAPI : IPlatformAPI
 
 	public void RecordFbAppEvent(string name, string valueToSumString, string paramsString)
 	{
-		if (!(activityClass == null))
+		if (activityClass != null)
 		{
 			activityClass.CallStatic("logEvent", name, valueToSumString, paramsString);
 		}
@@ -271,7 +271,7 @@ public class AndroidAPI : IPlatformAPI
 
 	public void RecordPurchaseSuccess(string valueToSumString)
 	{
-		if (!(activityClass == null))
+		if (activityClass != null)
 		{
 			activityClass.CallStatic("purchaseSuccess", valueToSumString);
 		}
@@ -458,7 +458,7 @@ public class AndroidAPI : IPlatformAPI
 
 	public void SyncTime()
 	{
-		if (!(activityClass == null))
+		if (activityClass != null)
 		{
 			activityClass.CallStatic("syncTimestamp");
 		}

@@ -10,11 +10,9 @@ public class ConfigController
 		{
 			return null;
 		}
-		JSONNode jSONNode = null;
 		try
 		{
-			jSONNode = JSON.Parse(configString);
-			return jSONNode[key];
+			return JSON.Parse(configString)[key];
 		}
 		catch
 		{
@@ -29,7 +27,7 @@ public class ConfigController
 		{
 			Debug.Log($"using config: {key}={trigger.AsInt}");
 		}
-		if (!(trigger != null))
+		if (trigger == null)
 		{
 			return defaultValue;
 		}
@@ -43,7 +41,7 @@ public class ConfigController
 		{
 			Debug.Log($"using config: {key}={trigger.AsFloat}");
 		}
-		if (!(trigger != null))
+		if (trigger == null)
 		{
 			return defaultValue;
 		}
@@ -53,7 +51,7 @@ public class ConfigController
 	public static int GetVerifyIapEnabled()
 	{
 		JSONNode trigger = GetTrigger("verify_iap");
-		if (!(trigger != null))
+		if (trigger == null)
 		{
 			return 0;
 		}

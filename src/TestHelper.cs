@@ -20,18 +20,14 @@ public class TestHelper
         {
             return GetDefaultConfig(key);
         }
-        JSONNode result = null;
-
         try
         {
-            result = JSON.Parse(config);
-            result = result[key];
+            return JSON.Parse(config)[key];
         }
         catch
         {
-            result = null;
+            return null;
         }
-        return result;
     }
     
 

@@ -30,7 +30,7 @@ public class VideoController
         for(int i = 0; i < ads.Count; i++)
         {
             var adView = ads[i];
-            Init(ads[i]);
+            Init(adView);
             adView.RegisterCallbacks(adBridge);
         }
     }
