@@ -17,18 +17,18 @@ public class ApplicationStart : MonoSingleton<ApplicationStart>
 
 	private void OnPaymentSucceed(AppEvent<PayableUnit, string> evt)
 	{
-		PayableUnit item = evt.Value.Item1;
-		Reg.PlatformAPI.ReportRealTimeEvent("sku_click", item.Price, "success");
+		PayableUnit unit = evt.Value.Item1;
+		Reg.PlatformAPI.ReportRealTimeEvent("sku_click", unit.Price, "success");
 	}
 
 	private void OnPaymentFailed(AppEvent<PayableUnit, string> evt)
 	{
-		string item = evt.Value.Item2;
-		PayableUnit item2 = evt.Value.Item1;
-		if (!string.IsNullOrEmpty(item))
+		string msg = evt.Value.Item2;
+		PayableUnit unit = evt.Value.Item1;
+		if (!string.IsNullOrEmpty(msg))
 		{
-			Reg.PlatformAPI.ShowToast(item);
+			Reg.PlatformAPI.ShowToast(msg);
 		}
-		Reg.PlatformAPI.ReportRealTimeEvent("sku_click", item2.Price, "failure");
+		Reg.PlatformAPI.ReportRealTimeEvent("sku_click", unit.Price, "failure");
 	}
 }

@@ -4,145 +4,145 @@ public static class RemoteAnalytics
 {
 	public static void OnLevelFinish(int level)
 	{
-		int fBLowLevelValue = GetFBLowLevelValue();
-		int fBHighLevelValue = GetFBHighLevelValue();
-		string recordLog = GetRecordLog("fb_lf", fBLowLevelValue.ToString());
-		string recordLog2 = GetRecordLog("fb_lf", fBHighLevelValue.ToString());
-		if (!IsRecordLog(recordLog) && IsLowLevelLogEnable() && level >= fBLowLevelValue)
+		int fbLowLevelValue = GetFBLowLevelValue();
+		int fbHighLevelValue = GetFBHighLevelValue();
+		string fbLowLevelRecordLog = GetRecordLog("fb_lf", fbLowLevelValue.ToString());
+		string fbHighLevelRecordLog = GetRecordLog("fb_lf", fbHighLevelValue.ToString());
+		if (!IsRecordLog(fbLowLevelRecordLog) && IsLowLevelLogEnable() && level >= fbLowLevelValue)
 		{
 			Reg.PlatformAPI.RecordFbAppEvent("fb_mobile_tutorial_completion");
-			SetRecordLog(recordLog);
+			SetRecordLog(fbLowLevelRecordLog);
 		}
-		if (!IsRecordLog(recordLog2) && IsHighLevelLogEnable() && level >= fBHighLevelValue)
+		if (!IsRecordLog(fbHighLevelRecordLog) && IsHighLevelLogEnable() && level >= fbHighLevelValue)
 		{
 			Reg.PlatformAPI.RecordFbAppEvent("fb_mobile_content_view");
-			SetRecordLog(recordLog2);
+			SetRecordLog(fbHighLevelRecordLog);
 		}
 		int adWordsLowLevelValue = GetAdWordsLowLevelValue();
 		int adWordsHighLevelValue = GetAdWordsHighLevelValue();
-		string recordLog3 = GetRecordLog("adw_lf", adWordsLowLevelValue.ToString());
-		string recordLog4 = GetRecordLog("adw_lf", adWordsHighLevelValue.ToString());
-		if (!IsRecordLog(recordLog3) && level >= adWordsLowLevelValue)
+		string adWordsLowLevelRecordLog = GetRecordLog("adw_lf", adWordsLowLevelValue.ToString());
+		string adWordsHighLevelRecordLog = GetRecordLog("adw_lf", adWordsHighLevelValue.ToString());
+		if (!IsRecordLog(adWordsLowLevelRecordLog) && level >= adWordsLowLevelValue)
 		{
 			FirebaseAnalyticsUtil.SendEvent("Game_win__" + adWordsLowLevelValue, AnalyticHelper.GetAccountInfo());
-			SetRecordLog(recordLog3);
+			SetRecordLog(adWordsLowLevelRecordLog);
 		}
-		if (!IsRecordLog(recordLog4) && level >= adWordsHighLevelValue)
+		if (!IsRecordLog(adWordsHighLevelRecordLog) && level >= adWordsHighLevelValue)
 		{
 			FirebaseAnalyticsUtil.SendEvent("Game_win__" + adWordsHighLevelValue, AnalyticHelper.GetAccountInfo());
-			SetRecordLog(recordLog4);
+			SetRecordLog(adWordsHighLevelRecordLog);
 		}
 	}
 
 	public static void LogVideoAdShow()
 	{
-		int num = KVStorage.GetInt("free_coins_video_cnt");
-		if (num > 5000)
+		int videoCount = KVStorage.GetInt("free_coins_video_cnt");
+		if (videoCount > 5000)
 		{
 			return;
 		}
-		num++;
-		int fBVideoAdValue = GetFBVideoAdValue();
-		string recordLog = GetRecordLog("fb_vas", fBVideoAdValue.ToString());
-		if (!IsRecordLog(recordLog) && IsVideoAdLogEnable() && num >= fBVideoAdValue)
+		videoCount++;
+		int fbVideoAdValue = GetFBVideoAdValue();
+		string fbVideoAdRecordLog = GetRecordLog("fb_vas", fbVideoAdValue.ToString());
+		if (!IsRecordLog(fbVideoAdRecordLog) && IsVideoAdLogEnable() && videoCount >= fbVideoAdValue)
 		{
 			Reg.PlatformAPI.RecordFbAppEvent("fb_mobile_spent_credits");
-			SetRecordLog(recordLog);
+			SetRecordLog(fbVideoAdRecordLog);
 		}
 		int adWordsVideoAdValue = GetAdWordsVideoAdValue();
-		string recordLog2 = GetRecordLog("adw_vas", adWordsVideoAdValue.ToString());
-		if (!IsRecordLog(recordLog2) && num >= adWordsVideoAdValue)
+		string adWordsVideoAdRecordLog = GetRecordLog("adw_vas", adWordsVideoAdValue.ToString());
+		if (!IsRecordLog(adWordsVideoAdRecordLog) && videoCount >= adWordsVideoAdValue)
 		{
 			FirebaseAnalyticsUtil.SendEvent("free_coin_video_" + adWordsVideoAdValue, AnalyticHelper.GetAccountInfo());
-			SetRecordLog(recordLog2);
+			SetRecordLog(adWordsVideoAdRecordLog);
 		}
-		KVStorage.SetInt("free_coins_video_cnt", num);
+		KVStorage.SetInt("free_coins_video_cnt", videoCount);
 		KVStorage.Flush();
 	}
 
 	public static void LogCrownFinish(int collectStars)
 	{
-		int fBCrownFinishValue = GetFBCrownFinishValue();
-		string recordLog = GetRecordLog("fb_cfv", fBCrownFinishValue.ToString());
-		if (collectStars >= fBCrownFinishValue && !IsRecordLog(recordLog) && IsCrownFinishLogEnable())
+		int fbCrownFinishValue = GetFBCrownFinishValue();
+		string fbCrownFinishRecordLog = GetRecordLog("fb_cfv", fbCrownFinishValue.ToString());
+		if (collectStars >= fbCrownFinishValue && !IsRecordLog(fbCrownFinishRecordLog) && IsCrownFinishLogEnable())
 		{
 			Reg.PlatformAPI.RecordFbAppEvent("fb_mobile_add_to_cart");
-			SetRecordLog(recordLog);
+			SetRecordLog(fbCrownFinishRecordLog);
 		}
 		int adWordsCrownFinishValue = GetAdWordsCrownFinishValue();
-		string recordLog2 = GetRecordLog("adw_cfv", adWordsCrownFinishValue.ToString());
-		if (collectStars >= adWordsCrownFinishValue && !IsRecordLog(recordLog2))
+		string adWordsCrownFinishRecordLog = GetRecordLog("adw_cfv", adWordsCrownFinishValue.ToString());
+		if (collectStars >= adWordsCrownFinishValue && !IsRecordLog(adWordsCrownFinishRecordLog))
 		{
 			FirebaseAnalyticsUtil.SendEvent("crown_quest_finish_" + adWordsCrownFinishValue, AnalyticHelper.GetAccountInfo());
-			SetRecordLog(recordLog2);
+			SetRecordLog(adWordsCrownFinishRecordLog);
 		}
 	}
 
 	public static void LogMissionFinish()
 	{
-		int num = KVStorage.GetInt("mission_finish_cnt");
-		if (num > 5000)
+		int missionFinishCount = KVStorage.GetInt("mission_finish_cnt");
+		if (missionFinishCount > 5000)
 		{
 			return;
 		}
-		num++;
-		int fBMissionFinishValue = GetFBMissionFinishValue();
-		string recordLog = GetRecordLog("fb_mfv", fBMissionFinishValue.ToString());
-		if (!IsRecordLog(recordLog) && IsMissionFinishLogEnable() && num >= fBMissionFinishValue)
+		missionFinishCount++;
+		int fbMissionFinishValue = GetFBMissionFinishValue();
+		string fbMissionFinishRecordLog = GetRecordLog("fb_mfv", fbMissionFinishValue.ToString());
+		if (!IsRecordLog(fbMissionFinishRecordLog) && IsMissionFinishLogEnable() && missionFinishCount >= fbMissionFinishValue)
 		{
 			Reg.PlatformAPI.RecordFbAppEvent("fb_mobile_add_to_wishlist");
-			SetRecordLog(recordLog);
+			SetRecordLog(fbMissionFinishRecordLog);
 		}
 		int adWordsMissionFinishValue = GetAdWordsMissionFinishValue();
-		string recordLog2 = GetRecordLog("adw_mfv", adWordsMissionFinishValue.ToString());
-		if (!IsRecordLog(recordLog2) && num >= adWordsMissionFinishValue)
+		string adWordsMissionFinishRecordLog = GetRecordLog("adw_mfv", adWordsMissionFinishValue.ToString());
+		if (!IsRecordLog(adWordsMissionFinishRecordLog) && missionFinishCount >= adWordsMissionFinishValue)
 		{
 			FirebaseAnalyticsUtil.SendEvent("daily_quest_finish_" + adWordsMissionFinishValue, AnalyticHelper.GetAccountInfo());
-			SetRecordLog(recordLog2);
+			SetRecordLog(adWordsMissionFinishRecordLog);
 		}
-		KVStorage.SetInt("mission_finish_cnt", num);
+		KVStorage.SetInt("mission_finish_cnt", missionFinishCount);
 		KVStorage.Flush();
 	}
 
 	public static void LogChestClick()
 	{
-		int num = KVStorage.GetInt("chest_click_cnt");
-		if (num > 5000)
+		int chestClickCount = KVStorage.GetInt("chest_click_cnt");
+		if (chestClickCount > 5000)
 		{
 			return;
 		}
-		num++;
-		int fBChestClickValue = GetFBChestClickValue();
-		string recordLog = GetRecordLog("fb_ccv", fBChestClickValue.ToString());
-		if (!IsRecordLog(recordLog) && IsChestClickLogEnable() && num >= fBChestClickValue)
+		chestClickCount++;
+		int fbChestClickValue = GetFBChestClickValue();
+		string fbChestClickRecordLog = GetRecordLog("fb_ccv", fbChestClickValue.ToString());
+		if (!IsRecordLog(fbChestClickRecordLog) && IsChestClickLogEnable() && chestClickCount >= fbChestClickValue)
 		{
 			Reg.PlatformAPI.RecordFbAppEvent("fb_mobile_add_payment_info");
-			SetRecordLog(recordLog);
+			SetRecordLog(fbChestClickRecordLog);
 		}
 		int adWordsChestClickValue = GetAdWordsChestClickValue();
-		string recordLog2 = GetRecordLog("adw_ccv", adWordsChestClickValue.ToString());
-		if (!IsRecordLog(recordLog2) && num >= adWordsChestClickValue)
+		string adWordsChestClickRecordLog = GetRecordLog("adw_ccv", adWordsChestClickValue.ToString());
+		if (!IsRecordLog(adWordsChestClickRecordLog) && chestClickCount >= adWordsChestClickValue)
 		{
 			FirebaseAnalyticsUtil.SendEvent("reward_chest_click_" + adWordsChestClickValue, AnalyticHelper.GetAccountInfo());
-			SetRecordLog(recordLog2);
+			SetRecordLog(adWordsChestClickRecordLog);
 		}
-		KVStorage.SetInt("chest_click_cnt", num);
+		KVStorage.SetInt("chest_click_cnt", chestClickCount);
 		KVStorage.Flush();
 	}
 
 	public static void LogFBLogin()
 	{
-		string recordLog = GetRecordLog("fb_loginFB", "1");
-		if (!IsRecordLog(recordLog) && IsFbLoginLogEnable())
+		string fbLoginRecordLog = GetRecordLog("fb_loginFB", "1");
+		if (!IsRecordLog(fbLoginRecordLog) && IsFbLoginLogEnable())
 		{
 			Reg.PlatformAPI.RecordFbAppEvent("fb_mobile_complete_registration");
-			SetRecordLog(recordLog);
+			SetRecordLog(fbLoginRecordLog);
 		}
-		string recordLog2 = GetRecordLog("adw_loginFB", "1");
-		if (!IsRecordLog(recordLog2))
+		string adWordsLoginRecordLog = GetRecordLog("adw_loginFB", "1");
+		if (!IsRecordLog(adWordsLoginRecordLog))
 		{
 			FirebaseAnalyticsUtil.SendEvent("login_with_fb", AnalyticHelper.GetAccountInfo());
-			SetRecordLog(recordLog2);
+			SetRecordLog(adWordsLoginRecordLog);
 		}
 	}
 

@@ -137,12 +137,12 @@ namespace Game.Core
 			if (match)
 			{
 				Debug.Log("成功");
-				GameWIn();
+				GameWin();
 			}
 			
 		}
 
-		private void GameWIn()
+		private void GameWin()
 		{
 			_curLevel++;
 			KVStorage.SetInt(GetPrefsKey(), _curLevel);
@@ -222,7 +222,7 @@ namespace Game.Core
 			
 			if (Input.GetKeyDown(KeyCode.F))
 			{
-				GameWIn();
+				GameWin();
 			}
 		}
 
