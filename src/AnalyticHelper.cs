@@ -17,7 +17,7 @@ public class AnalyticHelper
     /// 游客账号登录分析
     /// </summary>
     /// <param name="status">success:成功；fail:失败；</param>
-    public static void LogGusetLogin(string status)
+    public static void LogGuestLogin(string status)
     {
         // Events go out as (name, action or source, label). The label is "" here.
         Reg.PlatformAPI.ReportRealTimeEvent("login_guest", status, "");

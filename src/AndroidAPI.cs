@@ -277,7 +277,7 @@ public class AndroidAPI : IPlatformAPI
 		}
 	}
 
-	public bool IsFucEnableByRemoteKey(string key)
+	public bool IsFuncEnableByRemoteKey(string key)
 	{
 		return Application.platform == RuntimePlatform.Android && remoteConfigHelper != null && remoteConfigHelper.CallStatic<bool>("isKeyEnable", key);
 	}

@@ -76,7 +76,7 @@ public class ConfigController
 
 	public static int DockExtraInEasyMode => GetTriggerOrDefault("dock_extra_in_easy", 5);
 
-	public static int GetInterstialInterval()
+	public static int GetInterstitialInterval()
 	{
 		JSONNode trigger = GetTrigger("interstial");
 		if (trigger != null)
@@ -86,7 +86,7 @@ public class ConfigController
 		return 60;
 	}
 
-	public static int GetInterstialIntervalEnable()
+	public static int GetInterstitialIntervalEnable()
 	{
 		JSONNode trigger = GetTrigger("interstial");
 		if (trigger != null)

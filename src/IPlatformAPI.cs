@@ -25,7 +25,7 @@ public interface IPlatformAPI
 
 	void RecordPurchaseSuccess(string valueToSumString);
 
-	bool IsFucEnableByRemoteKey(string key);
+	bool IsFuncEnableByRemoteKey(string key);
 
 	int GetValueByRemoteKey(string key, int defaultValue);
 

@@ -14,12 +14,12 @@ public static class IapStrategy
     /// on devices unreadable.
     /// </summary>
     public const string KEY_IS_PURCHASED = "is_purchased";
-    public const string KEY_IS_PROP_COSUMED = "is_prop_cosm";
+    public const string KEY_IS_PROP_CONSUMED = "is_prop_cosm";
     public const string KEY_IAP_GUIDE_ENABLE_SHOW = "iap_guide_enable_show";
     
     public static bool IsPurchased { get; private set; }
 
-    public static bool IsPropCosumed { get; private set; }
+    public static bool IsPropConsumed { get; private set; }
 
     public static bool IAPGuideEnableShow { get; private set; }
 
@@ -61,7 +61,7 @@ public static class IapStrategy
     static IapStrategy()
     {
         IsPurchased = KVStorage.GetBool(KEY_IS_PURCHASED, false);
-        IsPropCosumed = KVStorage.GetBool(KEY_IS_PROP_COSUMED, false);
+        IsPropConsumed = KVStorage.GetBool(KEY_IS_PROP_CONSUMED, false);
         IAPGuideEnableShow = KVStorage.GetBool(KEY_IAP_GUIDE_ENABLE_SHOW, false);
         IsIAPGuideTriggered = KVStorage.GetBool(KEY_IS_IAP_GUIDE_TRIGGER, false);
 
@@ -96,23 +96,23 @@ public static class IapStrategy
         IsPurchased = true;
     }
 
-    public static bool GetIsPropCosumed()
+    public static bool GetIsPropConsumed()
     {
-        IsPropCosumed = KVStorage.GetBool(KEY_IS_PROP_COSUMED, false);
+        IsPropConsumed = KVStorage.GetBool(KEY_IS_PROP_CONSUMED, false);
 
-        return IsPropCosumed;
+        return IsPropConsumed;
     }
 
-    public static void SetPropCosumed()
+    public static void SetPropConsumed()
     {
-        if (GetIsPropCosumed())
+        if (GetIsPropConsumed())
         {
             return;
         }
-        KVStorage.SetBool(KEY_IS_PROP_COSUMED, true);
+        KVStorage.SetBool(KEY_IS_PROP_CONSUMED, true);
         KVStorage.Flush();
 
-        IsPropCosumed = true;
+        IsPropConsumed = true;
     }
 
     public static bool GetIsIAPGuideTriggered()
@@ -140,14 +140,14 @@ public static class IapStrategy
         IsIAPGuideTriggered = true;
     }
 
-    public static void AddVideoAdWactchCnt()
+    public static void AddVideoAdWatchCnt()
     {
-        VideoAdWatchCount = GetVideoAdWactchCnt() + 1;
+        VideoAdWatchCount = GetVideoAdWatchCnt() + 1;
         KVStorage.SetInt(KEY_VIDEO_AD_WATCH_COUNT, VideoAdWatchCount);
         KVStorage.Flush();
     }
 
-    public static int GetVideoAdWactchCnt()
+    public static int GetVideoAdWatchCnt()
     {
         VideoAdWatchCount = KVStorage.GetInt(KEY_VIDEO_AD_WATCH_COUNT);
 
@@ -178,17 +178,17 @@ public static class IapStrategy
     /// Enabling is refused once the guide has been triggered or the user has purchased. Disabling
     /// is always written.
     /// </summary>
-    public static void SetIAPGuideEnabelShow(bool isEnbaleShow)
+    public static void SetIAPGuideEnableShow(bool isEnableShow)
     {
-        if (isEnbaleShow && (GetIsIAPGuideTriggered() || GetIsPurchased()))
+        if (isEnableShow && (GetIsIAPGuideTriggered() || GetIsPurchased()))
         {
             return;
         }
 
-        KVStorage.SetBool(KEY_IAP_GUIDE_ENABLE_SHOW, isEnbaleShow);
+        KVStorage.SetBool(KEY_IAP_GUIDE_ENABLE_SHOW, isEnableShow);
         KVStorage.Flush();
 
-        IAPGuideEnableShow = isEnbaleShow;
+        IAPGuideEnableShow = isEnableShow;
     }
 
     public static bool ShouldIAPGuideShow()
@@ -265,13 +265,13 @@ public static class IapStrategy
         return false;
     }
 
-    public static void RecordNewUserLevelDisountPurchased()
+    public static void RecordNewUserLevelDiscountPurchased()
     {
         KVStorage.SetBool(KEY_IS_NEW_USER_DISCOUNT_PURCHASED, true);
         KVStorage.Flush();
     }
 
-    public static bool IsNewUserLevelDisountPurchased()
+    public static bool IsNewUserLevelDiscountPurchased()
     {
         return KVStorage.GetBool(KEY_IS_NEW_USER_DISCOUNT_PURCHASED, false);
     }

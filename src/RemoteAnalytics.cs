@@ -152,7 +152,7 @@ public static class RemoteAnalytics
 
 	private static bool IsLowLevelLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_lfx_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_lfx_on");
 	}
 
 	private static int GetFBLowLevelValue()
@@ -167,7 +167,7 @@ public static class RemoteAnalytics
 
 	private static bool IsMidLevelLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_lfy_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_lfy_on");
 	}
 
 	private static int GetFBMidLevelValue()
@@ -182,7 +182,7 @@ public static class RemoteAnalytics
 
 	private static bool IsHighLevelLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_lfz_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_lfz_on");
 	}
 
 	private static int GetFBHighLevelValue()
@@ -197,17 +197,17 @@ public static class RemoteAnalytics
 
 	private static bool IsLevelFinishLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_lfc_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_lfc_on");
 	}
 
 	private static bool IsHomeStartLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_hsi_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_hsi_on");
 	}
 
 	private static bool IsVideoAdLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_cvi_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_cvi_on");
 	}
 
 	private static int GetFBVideoAdValue()
@@ -222,7 +222,7 @@ public static class RemoteAnalytics
 
 	private static bool IsCrownFinishLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_cqf_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_cqf_on");
 	}
 
 	private static int GetFBCrownFinishValue()
@@ -237,7 +237,7 @@ public static class RemoteAnalytics
 
 	private static bool IsMissionFinishLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_dqf_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_dqf_on");
 	}
 
 	private static int GetFBMissionFinishValue()
@@ -252,7 +252,7 @@ public static class RemoteAnalytics
 
 	private static bool IsChestClickLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_rcc_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_rcc_on");
 	}
 
 	private static int GetFBChestClickValue()
@@ -267,7 +267,7 @@ public static class RemoteAnalytics
 
 	private static bool IsFbLoginLogEnable()
 	{
-		return Reg.PlatformAPI.IsFucEnableByRemoteKey("evt_fb_fbl_on");
+		return Reg.PlatformAPI.IsFuncEnableByRemoteKey("evt_fb_fbl_on");
 	}
 
 	private static int GetAdWordsOpenShopValue()

@@ -45,8 +45,8 @@ public class SimpleCache
         var fileInfo = new FileInfo(GetDicFile());
         if (fileInfo.Exists)
         {
-            var serilizedData = JSONObject.LoadFromFile(fileInfo.FullName);
-            var json = serilizedData["caches"];
+            var serializedData = JSONObject.LoadFromFile(fileInfo.FullName);
+            var json = serializedData["caches"];
             if (json != null)
             {
                 foreach (var pair in json.AsObject)
@@ -136,7 +136,7 @@ public class SimpleCache
     public string ReadCache(string key)
     {
         // Expired files are not deleted here; the caller just gets null.
-        if (isCacheExpiredOrNotExit(key))
+        if (isCacheExpiredOrNotExist(key))
         {
             Debug.Log("Cache is expired or not exit!");
             return null;
@@ -147,7 +147,7 @@ public class SimpleCache
     /// <summary>
     /// cache is expired or not cache
     /// </summary>
-    public bool isCacheExpiredOrNotExit(string key)
+    public bool isCacheExpiredOrNotExist(string key)
     {
         if (!cacheFileDic.ContainsKey(key))
         {

@@ -102,9 +102,9 @@ public class RewardedVideoTests : TestBase
         Assert.True(VideoController.Instance.TryLookVideo(Ad));
         Assert.Equal(new[] { "loaded", "rewarded", "closed" }, events);
         Assert.False(VideoController.Instance.IsLoaded(Ad));
-        IapStrategy.AddVideoAdWactchCnt();
-        IapStrategy.AddVideoAdWactchCnt();
-        Assert.Equal(2, IapStrategy.GetVideoAdWactchCnt());
+        IapStrategy.AddVideoAdWatchCnt();
+        IapStrategy.AddVideoAdWatchCnt();
+        Assert.Equal(2, IapStrategy.GetVideoAdWatchCnt());
         Assert.Equal(2, KVStorage.GetInt(IapStrategy.KEY_VIDEO_AD_WATCH_COUNT));
     }
 

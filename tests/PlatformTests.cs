@@ -18,8 +18,8 @@ public class ConfigTests : TestBase
         Assert.Equal(5, ConfigController.EasyModeStartLevel);
         Assert.Equal(0.25f, ConfigController.DefaultEasyRate);
         Assert.Equal(20, ConfigController.HardModeStartLevel);
-        Assert.Equal(30, ConfigController.GetInterstialInterval());
-        Assert.Equal(0, ConfigController.GetInterstialIntervalEnable());
+        Assert.Equal(30, ConfigController.GetInterstitialInterval());
+        Assert.Equal(0, ConfigController.GetInterstitialIntervalEnable());
     }
 
     [Theory]
@@ -31,8 +31,8 @@ public class ConfigTests : TestBase
         AndroidDevice.Answer("getConfigString", config);
         Assert.Equal(1, ConfigController.EasyModeStartLevel);
         Assert.Equal(0.15f, ConfigController.DefaultEasyRate);
-        Assert.Equal(60, ConfigController.GetInterstialInterval());
-        Assert.Equal(1, ConfigController.GetInterstialIntervalEnable());
+        Assert.Equal(60, ConfigController.GetInterstitialInterval());
+        Assert.Equal(1, ConfigController.GetInterstitialIntervalEnable());
         Assert.Equal(0, ConfigController.GetVerifyIapEnabled());
     }
 }
@@ -100,24 +100,24 @@ public class IapStrategyTests : TestBase
     {
         Assert.False(IapStrategy.GetIsPurchased());
         IapStrategy.SetPurchased();
-        IapStrategy.SetPropCosumed();
+        IapStrategy.SetPropConsumed();
         IapStrategy.SetIapGuideSource("shop");
-        IapStrategy.RecordNewUserLevelDisountPurchased();
+        IapStrategy.RecordNewUserLevelDiscountPurchased();
         Assert.True(KVStorage.GetBool(IapStrategy.KEY_IS_PURCHASED));
         Assert.True(IapStrategy.GetIsPurchased() && IapStrategy.IsPurchased);
-        Assert.True(IapStrategy.GetIsPropCosumed());
+        Assert.True(IapStrategy.GetIsPropConsumed());
         Assert.Equal("shop", IapStrategy.GetIapGuideSource());
-        Assert.True(IapStrategy.IsNewUserLevelDisountPurchased());
+        Assert.True(IapStrategy.IsNewUserLevelDiscountPurchased());
     }
 
     [Fact]
     public void GuideCanBeEnabledOnlyBeforeTriggerOrPurchase()
     {
-        IapStrategy.SetIAPGuideEnabelShow(true);
+        IapStrategy.SetIAPGuideEnableShow(true);
         Assert.True(IapStrategy.IAPGuideEnableShow);
         IapStrategy.SetIAPGuideTriggered();
-        IapStrategy.SetIAPGuideEnabelShow(false);
-        IapStrategy.SetIAPGuideEnabelShow(true);
+        IapStrategy.SetIAPGuideEnableShow(false);
+        IapStrategy.SetIAPGuideEnableShow(true);
         Assert.False(IapStrategy.IAPGuideEnableShow);
         Assert.True(IapStrategy.GetIsIAPGuideTriggered());
     }
@@ -163,7 +163,7 @@ public class AnalyticsTests : TestBase
         FirebaseAnalyticsUtil.recordUserBehavior("hidden");
         AndroidDevice.Answer("isUserBehaviorLogEnable", true);
         FirebaseAnalyticsUtil.recordUserBehavior("shown");
-        AnalyticHelper.LogGusetLogin("success");
+        AnalyticHelper.LogGuestLogin("success");
         IapEvent.LogFloatShow();
         Assert.Equal(1, Sent("sendEvent(open, {\"info\":\"\"})"));
         Assert.Equal(0, Sent("sendEvent(hidden, {})"));
@@ -235,14 +235,14 @@ public class SimpleCacheTests : TestBase
         Assert.Equal("{}", SimpleCache.Instance.ReadCache("https://example.com/config?v=1"));
         Assert.True(SimpleCache.Instance.ClearCache("page"));
         Assert.Null(SimpleCache.Instance.ReadCache("page"));
-        Assert.True(SimpleCache.Instance.isCacheExpiredOrNotExit("never"));
+        Assert.True(SimpleCache.Instance.isCacheExpiredOrNotExist("never"));
     }
 
     [Fact]
     public void ExpiredDataIsNotRead()
     {
         Restarted().SaveCache("old", "data", -1);
-        Assert.True(SimpleCache.Instance.isCacheExpiredOrNotExit("old"));
+        Assert.True(SimpleCache.Instance.isCacheExpiredOrNotExist("old"));
         Assert.Null(SimpleCache.Instance.ReadCache("old"));
     }
 
@@ -251,11 +251,11 @@ public class SimpleCacheTests : TestBase
     {
         var cache = Restarted();
         for (var i = 0; i <= SimpleCache.MAX_CACHE_FILE; i++) cache.SaveCache("k" + i, "", 1000 + i);
-        Assert.False(cache.isCacheExpiredOrNotExit("k0"));
+        Assert.False(cache.isCacheExpiredOrNotExist("k0"));
         cache.SaveCache("new", "", 5000);
-        Assert.True(cache.isCacheExpiredOrNotExit("k0"));
-        Assert.False(cache.isCacheExpiredOrNotExit("k1"));
-        Assert.False(cache.isCacheExpiredOrNotExit("new"));
+        Assert.True(cache.isCacheExpiredOrNotExist("k0"));
+        Assert.False(cache.isCacheExpiredOrNotExist("k1"));
+        Assert.False(cache.isCacheExpiredOrNotExist("new"));
     }
 }
 
