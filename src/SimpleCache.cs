@@ -93,12 +93,12 @@ public class SimpleCache
 
         //save dics
         JSONNode jsonObj = new JSONObject();
-        JSONNode jsonArr = new JSONObject();
+        JSONNode jsonCaches = new JSONObject();
         foreach (var pair in cacheFileDic)
         {
-            jsonArr.Add(pair.Key, pair.Value);
+            jsonCaches.Add(pair.Key, pair.Value);
         }
-        jsonObj["caches"] = jsonArr;
+        jsonObj["caches"] = jsonCaches;
         jsonObj.SaveToFile(GetDicFile());
     }
 
